@@ -311,7 +311,7 @@ public class GameManager
 		if(evt.buttonPressed == ColorButtons.ColorButtonColor.BLUE)
 			Singleton.SiEventManager.RaiseSiEvent(new ShowNewInputEvent(InputTypes.SWITCHES_6));
 
-		else if(evt.buttonPressed == ColorButtons.ColorButtonColor.RED)
+		else if(evt.buttonPressed == ColorButtons.ColorButtonColor.YELLOW)
 			Singleton.SiEventManager.RaiseSiEvent(FinishTypes.Transmog);
 		
 		}
