@@ -148,15 +148,14 @@ public class JobTests
     {
         Panel.Begin();
         Panel.OpenWires();
-        Panel.Plug("Orange", 2);
-        Panel.Plug("Blue", 1);
-        Panel.Plug("Green", 3);
+        Program.Click("switch");
+        Program.Click("bigRedButton");
         Program.Wait(2f);
         Program.Click("reset");
         Program.Wait(1f);
 
         Assert.True(Panel.Shown("bigRedButton") && Panel.Shown("switch") && Panel.Shown("parrot"));
-        Assert.False(Panel.Shown("wirePuzzle") || Panel.Shown("knob") || Panel.Shown("diodePuzzle") || Panel.Shown("roastedParrot"));
+        Assert.False(Panel.Shown("wirePuzzle") || Panel.Shown("knob") || Panel.Shown("diodePuzzle") || Panel.Shown("ashes"));
         Assert.Equal(-8.47f, GameObject.Find("hatch").transform.position.y, 2);
         Assert.Equal(-7.45f, GameObject.Find("hinge").transform.position.y, 2);
         Assert.Equal(1f, Panel.Get<SpriteRenderer>("switch").color.r);
