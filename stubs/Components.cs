@@ -44,7 +44,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(position, new Vector3(0f, 0f, 1f));
+            return new Ray(position);
         }
     }
 

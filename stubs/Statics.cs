@@ -13,8 +13,7 @@ namespace UnityEngine
     public static class Physics
     {
         /// <summary>
-        /// Hits the active object whose enabled box collider holds the ray's point; the ray looks
-        /// straight into the screen.
+        /// Hits the active object whose enabled box collider holds the ray's point.
         /// </summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {

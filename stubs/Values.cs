@@ -98,15 +98,14 @@ namespace UnityEngine
         public static Color white { get { return new Color(1f, 1f, 1f); } }
     }
 
+    /// <summary>A ray straight into the screen from a point.</summary>
     public struct Ray
     {
         public Vector3 origin;
-        public Vector3 direction;
 
-        public Ray(Vector3 origin, Vector3 direction)
+        public Ray(Vector3 origin)
         {
             this.origin = origin;
-            this.direction = direction;
         }
     }
 
