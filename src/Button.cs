@@ -32,7 +32,7 @@ public class Button : BaseInput
 
     #region Methods
 
-	void Awake()
+	protected void Awake()
 	{
 		Singleton.SiEventManager.RegisterEventHandler<GameManager.ShowNewInputEvent>(OnShowInputEvent);
 		Singleton.SiEventManager.RegisterEventHandler<DeathManager.CurtainEvent>(OnDeath);
@@ -44,7 +44,7 @@ public class Button : BaseInput
 
 	}
 	
-	void OnDestroy()
+	protected void OnDestroy()
 	{
 		if (Singleton.IsValid)
 		{

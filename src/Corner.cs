@@ -19,8 +19,9 @@ public class Corner : Button
     }
     public CornerID thisID;
 
-    private void Awake()
+    private new void Awake()
     {
+        base.Awake();
         Singleton.SiEventManager.RegisterEventHandler<GameManager.ShowNewInputEvent>(OnShowInputEvent);
     }
     public void Start()
@@ -29,8 +30,9 @@ public class Corner : Button
         _secondBetweenAnimationState = 0.2f;
     }
 
-    private void OnDestroy()
+    private new void OnDestroy()
     {
+        base.OnDestroy();
         if (Singleton.IsValid)
         {
             Singleton.SiEventManager.UnregisterEventHandler<GameManager.ShowNewInputEvent>(OnShowInputEvent);

@@ -31,9 +31,8 @@ public class CornerMother : MonoBehaviour
 
     private void CornerClicked(Corner.CornerClick evt)
     {
-        // Progress 3 plus BR finishes, but progress is not cleared, so another BR raises
-        // CornerDone again. A wrong corner drops progress to 0, except TL, which always restarts
-        // at 1; for example TL, BL, TL gives 1.
+        // Progress 3 plus BR finishes; the reset sets progress back to 0. A wrong corner drops
+        // progress to 0, except TL, which always restarts at 1; for example TL, BL, TL gives 1.
         if (progress == 3 && evt.click == Corner.CornerID.BR)
             Singleton.SiEventManager.RaiseSiEvent(new CornerDone(true));
         else if (progress == 2 && evt.click == Corner.CornerID.TR)
@@ -46,11 +45,12 @@ public class CornerMother : MonoBehaviour
             progress = 0;
     }
     /// <summary>
-    /// Hides the whole group; progress is kept as it is.
+    /// Hides the whole group and clears progress.
     /// </summary>
     private void Reset()
     {
         bVisibility = false;
+        progress = 0;
         gameObject.SetActive(false);
     }
 

@@ -105,7 +105,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void CornersCountOnlyInOrderAndTopLeftStartsAgain()
+    public void CornersCountOnlyInOrderFromEachResetAndTopLeftStartsAgain()
     {
         Panel.Begin();
         List<CornerMother.CornerDone> done = Panel.Record<CornerMother.CornerDone>();
@@ -118,6 +118,25 @@ public class RuleTests
         foreach (Corner.CornerID corner in topLeftStartsAgain)
             Singleton.SiEventManager.RaiseSiEvent(new Corner.CornerClick(corner));
         Assert.Single(done);
+
+        // The reset asks for the whole order again, and after another ending no corner takes a click.
+        string[] inOrder = { "cornerTL", "cornerBL", "cornerTR", "cornerBR" };
+        Program.Click("reset");
+        Program.Wait(1f);
+        Panel.SolveWires();
+        Program.Click("cornerBR");
+        Program.Wait(0.3f);
+        Program.Click("yellowButton");
+        foreach (string corner in inOrder)
+            Program.Click(corner);
+        Assert.Single(done);
+
+        Program.Click("reset");
+        Program.Wait(1f);
+        Panel.SolveWires();
+        foreach (string corner in inOrder)
+            Program.Click(corner);
+        Assert.Equal(2, done.Count);
     }
 
     [Fact]
