@@ -237,6 +237,8 @@ public class AliveAnimation : MonoBehaviour
         this.beam3.SetActive(false);
         this.parrotAnimation.gameObject.SetActive(true);
         this.parrotAlive.gameObject.SetActive(false);
+        this.curtain.OnFlashComplete -= OnFlashComplete;
+        this.curtain.gameObject.SetActive(false);
         ChangeState(AliveAnimationState.IDLE);
     }
 

@@ -100,9 +100,12 @@ public class DiodePuzzle : MonoBehaviour
                 }
                 else
                 {
-                    // A mismatch plays the error sound and clears the attempt 0.5 s later; presses
-                    // made during that delay add to trying and are wiped with it.
-                    StartCoroutine(Wait(0.5f));
+                    // A mismatch ends the check. The press that made it plays the error sound and
+                    // clears the attempt 0.5 s later; presses made during that delay add to trying
+                    // and are wiped with it.
+                    if (i + 1 == trying.Count)
+                        StartCoroutine(Wait(0.5f));
+                    break;
                 }
             }
         }

@@ -229,6 +229,8 @@ public class ElectrocuteGunAnimation : MonoBehaviour
         parrotAnimation.AnimationName = "idle";
         parrotAnimation.initialSkinName = "dead";
         this.ashes.SetActive(false);
+        this.curtain.OnFlashComplete -= OnFlashComplete;
+        this.curtain.gameObject.SetActive(false);
     }
 
     public void startAnim()

@@ -73,8 +73,11 @@ public class FootDeathAnimation : MonoBehaviour
             }
             else
             {
-                // The final frame is not snapped to endPoint, so the foot stops at the last lerped
-                // height; the sound plays once and the timer is cleared.
+                // The final frame snaps the foot to endPoint's height; the sound plays once and the
+                // timer is cleared.
+                Vector3 p = foot.transform.position;
+                p.y = endPoint.y;
+                foot.transform.position = p;
                 enable = false;
                 _fTimeCounter = 0f;
 				Singleton.SoundManager.PlaySound("FootStomp", 100f);

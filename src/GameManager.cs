@@ -175,12 +175,12 @@ public class GameManager
 		GameObject.Find ("hinge").GetComponent<Rigidbody> ().useGravity = false;
 		GameObject.Find ("hinge").transform.position = new Vector3(2.34f,-7.45f,0f);
 		GameObject.Find ("hinge").GetComponent<Rigidbody> ().velocity = new Vector3(0f,0f,0f);
-		GameObject.Find ("hinge").transform.rotation = new Quaternion(0, 0,0,0);
+		GameObject.Find ("hinge").transform.rotation = new Quaternion(0, 0,0,1);
 		
 		GameObject.Find ("hatch").GetComponent<Rigidbody> ().useGravity = false;
 		GameObject.Find ("hatch").GetComponent<Rigidbody> ().velocity = new Vector3(0f,0f,0f);
 		GameObject.Find ("hatch").transform.position = new Vector3(-0.39f,-8.47f,0f);
-		GameObject.Find ("hatch").transform.rotation = new Quaternion(0, 0,0,0);
+		GameObject.Find ("hatch").transform.rotation = new Quaternion(0, 0,0,1);
 		}
 
 	public void setFinishAsUnlocked(FinishTypes type){

@@ -43,6 +43,8 @@ public class GasDeathAnimation : MonoBehaviour
         // Resets the green tint with zero alpha, so the curtain starts invisible.
         this.curtain.GetComponent<SpriteRenderer>().color = new Color(0.105882354F, 0.64705884F, 0.08627451F, 0);
         this.curtain.GetComponent<FlashCurtain>().enable = false;
+        this.curtain.GetComponent<FlashCurtain>().OnFlashComplete -= OnFlashComplete;
+        this.curtain.GetComponent<FlashCurtain>().OnFlashComplete -= OnFlashComplete2;
         this.animZombie.gameObject.SetActive(false);
         this.animDead.gameObject.SetActive(true);
     }

@@ -130,6 +130,8 @@ public class LaserGunAnimation : MonoBehaviour
         this.laserbeam.SetActive(false);
         this.roasted.SetActive(false);
         parrotAnimation.gameObject.SetActive(true);
+        curtain.OnFlashComplete -= OnFlashComplete;
+        curtain.gameObject.SetActive(false);
         ChangeState(LaserAnimationState.IDLE);
     }
 

@@ -74,8 +74,8 @@ public class MicrowavesAnimation : MonoBehaviour
                     {
                         curtainMicrowaves.gameObject.SetActive(true);
                         curtainMicrowaves.enable = true;
-                        // This handler is never removed, so every later run adds one more
-                        // subscription to curtainMicrowaves.
+                        // curtain_OnFlashComplete removes this handler, keeping one subscription
+                        // per run.
                         curtainMicrowaves.OnFlashComplete += curtain_OnFlashComplete;
                     }
                 }
@@ -103,19 +103,17 @@ public class MicrowavesAnimation : MonoBehaviour
 
 
                         Vector3 p = wave1.transform.localPosition;
-                        // The offset is added to the current position on every frame and grows
-                        // with time, so the motion speeds up; at 3 units per second, about 1.5
-                        // units are added in total per 1/60 second by one second.
-                        p.x += (statePhaseDesc.timeInPhase * 3f);
+                        // The waves slide at 3 units per second.
+                        p.x += (Time.deltaTime * 3f);
                         wave1.transform.localPosition = p;
 
                         p = wave2.transform.localPosition;
                         // wave2 moves the opposite way to wave1 and wave3.
-                        p.x -= (statePhaseDesc.timeInPhase * 3f);
+                        p.x -= (Time.deltaTime * 3f);
                         wave2.transform.localPosition = p;
 
                         p = wave3.transform.localPosition;
-                        p.x += (statePhaseDesc.timeInPhase * 3f);
+                        p.x += (Time.deltaTime * 3f);
                         wave3.transform.localPosition = p;
 
                     }
@@ -155,6 +153,7 @@ public class MicrowavesAnimation : MonoBehaviour
 
     void curtain_OnFlashComplete()
     {
+        curtainMicrowaves.OnFlashComplete -= curtain_OnFlashComplete;
         ChangeState(MicrowavesAnimationState.WAVES);
     }
 
@@ -163,6 +162,9 @@ public class MicrowavesAnimation : MonoBehaviour
         rabbit.SetActive(false);
         parrotAnimation.gameObject.SetActive(true);
         curtainMicrowaves.gameObject.SetActive(false);
+        curtainMicrowaves.OnFlashComplete -= curtain_OnFlashComplete;
+        curtain.OnFlashComplete -= OnFlashComplete;
+        curtain.gameObject.SetActive(false);
         // These are the wave start positions, restored because WAVES moves them each frame.
         wave1.transform.localPosition = new Vector3(0f, 1.8f, 0f);
         wave2.transform.localPosition = new Vector3(0f, 0f, 0f);

@@ -145,7 +145,8 @@ public class SiEventManager {
 				foreach(SiEventListenerToAdd eventToAdd in eventLock.listenersToAdd) {
                     holis = CanHandlerBeAddedToListenerList(eventToAdd.weakRef, linkedListOfSiEventHandlerFunctionCalls);
                     SiEventHandlerEntry siEventHandlerEntry = new SiEventHandlerEntry(eventToAdd.weakRef, eventToAdd.siEventAnonymous);
-				    linkedListOfSiEventHandlerFunctionCalls.AddLast(siEventHandlerEntry);
+                    if (holis)
+				        linkedListOfSiEventHandlerFunctionCalls.AddLast(siEventHandlerEntry);
                 }
 			}
 			eventLock.listenersToAdd.Clear();
@@ -192,6 +193,9 @@ public class SiEventManager {
 		}
 
 		bool a = CanHandlerBeAddedToListenerList(siEventHandler, _siEventHandlerCollection[eventType]);
+		if (!a) {
+			return;
+		}
 
 		SiEventHandlerEntry nuevoEntry = new SiEventHandlerEntry(siEventHandler, new SiEventAnonymous(literalDelegate));
 		_siEventHandlerCollection[eventType].AddLast(nuevoEntry);
@@ -221,11 +225,14 @@ public class SiEventManager {
                 old.Anonymous.active = false;
                 _eventToDeleteList.Add(structro);
             }
-            for (int i = 0; i < _eventToAddList.Count; i++) {
-                if (_eventToAddList[i].typeKey == eventType && object.Equals(_eventToAddList[i].weakRef, structro.weakRef)) {
-                    _eventToAddList[i] = null;
-                    _eventToAddList.RemoveAt(i);
-                    i--; 
+            // A handler added during a raise still waits on that raise's lock.
+            foreach (SiEventLock eventLock in _siEventLockStack) {
+                for (int i = 0; i < eventLock.listenersToAdd.Count; i++) {
+                    if (eventLock.listenersToAdd[i].typeKey == eventType && object.Equals(eventLock.listenersToAdd[i].weakRef, structro.weakRef)) {
+                        eventLock.listenersToAdd[i] = null;
+                        eventLock.listenersToAdd.RemoveAt(i);
+                        i--; 
+                    }
                 }
             }
 		}

@@ -115,6 +115,8 @@ public class TransmogAnimation : MonoBehaviour {
 	{
 		mutant.SetActive(false);
 		parrotAnimation.gameObject.SetActive(true);
+		curtain.OnFlashComplete -= OnFlashComplete;
+		curtain.gameObject.SetActive(false);
 		ChangeState(TransmogAnimationState.IDLE);
 	}
 

@@ -141,6 +141,8 @@ public class JobTests
         Program.Wait(3f);
         Assert.True(Panel.Shown("rabbit"));
         Assert.False(Panel.Shown("parrot"));
+        // The waves slid for about a second at 3 units per second.
+        Assert.InRange(Panel.Get<FlashCurtain>("wave1").transform.localPosition.x, 2.5f, 3.5f);
     }
 
     [Fact]
@@ -158,6 +160,8 @@ public class JobTests
         Assert.False(Panel.Shown("wirePuzzle") || Panel.Shown("knob") || Panel.Shown("diodePuzzle") || Panel.Shown("ashes"));
         Assert.Equal(-8.47f, GameObject.Find("hatch").transform.position.y, 2);
         Assert.Equal(-7.45f, GameObject.Find("hinge").transform.position.y, 2);
+        Assert.Equal(1f, GameObject.Find("hatch").transform.rotation.w);
+        Assert.Equal(1f, GameObject.Find("hinge").transform.rotation.w);
         Assert.Equal(1f, Panel.Get<SpriteRenderer>("switch").color.r);
 
         // Played again: the diode puzzle shows, at full colour again.

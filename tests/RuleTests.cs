@@ -55,6 +55,33 @@ public class RuleTests
         Assert.Equal(new[] { "late second", "late third" }, calls);
     }
 
+    [Fact]
+    public void EventBusHoldsEachHandlerOnceAndDropsAPendingOneThatLeaves()
+    {
+        SiEventManager bus = new SiEventManager();
+        int calls = 0;
+        SiEventManager.SiEventHandler<string> counter = raised => calls++;
+        SiEventManager.SiEventHandler<string> pending = raised => calls += 100;
+        bus.RegisterEventHandler(counter);
+        bus.RegisterEventHandler(counter);
+        bus.RegisterEventHandler<string>(raised =>
+        {
+            if (raised == "first")
+            {
+                bus.RegisterEventHandler(counter);
+                bus.RegisterEventHandler(pending);
+                bus.UnregisterEventHandler(pending);
+            }
+        });
+        bus.RaiseSiEvent("first");
+        bus.RaiseSiEvent("second");
+        Assert.Equal(2, calls);
+
+        bus.UnregisterEventHandler(counter);
+        bus.RaiseSiEvent("third");
+        Assert.Equal(2, calls);
+    }
+
     [Theory]
     [InlineData(315.1f, Finish.Electrocuted)]
     [InlineData(74.9f, Finish.Electrocuted)]
