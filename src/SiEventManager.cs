@@ -90,7 +90,6 @@ public class SiEventManager {
 	// lock information
 	private List<SiEventLock> _siEventLockStack = new List<SiEventLock>();
 
-    private List<SiEventListenerToAdd> _eventToAddList = new List<SiEventListenerToAdd>();
     private List<SiEventToDelete> _eventToDeleteList = new List<SiEventToDelete>();
 
 	public SiEventManager() {
