@@ -30,11 +30,11 @@ public class SiEventManager {
 	}
 
 	private class SiEventHandlerEntry {
-		public SiEventHandlerEntry(Delegate weakRef, SiEventAnonymous anonymous) {
-			WeakRef = weakRef;
+		public SiEventHandlerEntry(Delegate typedHandler, SiEventAnonymous anonymous) {
+			TypedHandler = typedHandler;
 			Anonymous = anonymous;
 		}
-		public Delegate WeakRef { get; private set; }
+		public Delegate TypedHandler { get; private set; }
 		public SiEventAnonymous Anonymous { get; private set; }
 
 		/// <summary>
@@ -42,7 +42,7 @@ public class SiEventManager {
 		/// works with the same method group.
 		/// </summary>
 		public override int GetHashCode() {
-			return this.WeakRef.GetHashCode();
+			return this.TypedHandler.GetHashCode();
 		}
 
 		public override bool Equals(object obj) {
@@ -50,7 +50,7 @@ public class SiEventManager {
 			if (anotherSiEventHandlerEntry == null) {
 				return false;
 			}
-			return object.Equals(WeakRef, anotherSiEventHandlerEntry.WeakRef);
+			return object.Equals(TypedHandler, anotherSiEventHandlerEntry.TypedHandler);
 		}
 
 		public static bool operator ==(SiEventHandlerEntry a, SiEventHandlerEntry b) {
@@ -61,7 +61,7 @@ public class SiEventManager {
 				return false;
 			}
 
-			return object.Equals(a.WeakRef, b.WeakRef);
+			return object.Equals(a.TypedHandler, b.TypedHandler);
 		}
 
 		public static bool operator !=(SiEventHandlerEntry x, SiEventHandlerEntry y) {
@@ -71,13 +71,13 @@ public class SiEventManager {
 
 	private class SiEventListenerToAdd {
 		public Type typeKey;
-		public Delegate weakRef;
+		public Delegate typedHandler;
 		public SiEventAnonymous siEventAnonymous;
 	}
 
 	private class SiEventToDelete {
 		public LinkedList<SiEventHandlerEntry> list;
-		public Delegate weakRef;
+		public Delegate typedHandler;
 	}
 
 	// I made this delegate private because im trying to avoid the PSI when a client RegisterEventHandler(A) and UnregisterEventHanlder((object eventValue) => {} )
@@ -140,12 +140,9 @@ public class SiEventManager {
 				topEventLock.listenersToAdd.AddRange(eventLock.listenersToAdd);
 			}
 			else {
-                Boolean holis = new Boolean();
 				foreach(SiEventListenerToAdd eventToAdd in eventLock.listenersToAdd) {
-                    holis = CanHandlerBeAddedToListenerList(eventToAdd.weakRef, linkedListOfSiEventHandlerFunctionCalls);
-                    SiEventHandlerEntry siEventHandlerEntry = new SiEventHandlerEntry(eventToAdd.weakRef, eventToAdd.siEventAnonymous);
-                    if (holis)
-				        linkedListOfSiEventHandlerFunctionCalls.AddLast(siEventHandlerEntry);
+                    if (CanHandlerBeAddedToListenerList(eventToAdd.typedHandler, linkedListOfSiEventHandlerFunctionCalls))
+				        linkedListOfSiEventHandlerFunctionCalls.AddLast(new SiEventHandlerEntry(eventToAdd.typedHandler, eventToAdd.siEventAnonymous));
                 }
 			}
 			eventLock.listenersToAdd.Clear();
@@ -169,9 +166,8 @@ public class SiEventManager {
 	/// </summary>
 	public void RegisterEventHandler<V>(SiEventHandler<V> siEventHandler) {
 
-        SiEventHandler literalDelegate = (object eventValuetToCast) => {
-            V realeventValuetToCast = (V)(eventValuetToCast);
-            siEventHandler(realeventValuetToCast);
+        SiEventHandler literalDelegate = (object eventValue) => {
+            siEventHandler((V)eventValue);
         };
         
 		Type eventType = typeof(V);
@@ -182,26 +178,24 @@ public class SiEventManager {
 		else {
 			SiEventLock topLock = GetTopLock(eventType);
 			if (topLock != null) {
-				SiEventListenerToAdd strcAddListener = new SiEventListenerToAdd();
-				strcAddListener.typeKey = eventType;
-				strcAddListener.weakRef = siEventHandler;
-				strcAddListener.siEventAnonymous = new SiEventAnonymous(literalDelegate);
-				topLock.listenersToAdd.Add(strcAddListener);
+				SiEventListenerToAdd listenerToAdd = new SiEventListenerToAdd();
+				listenerToAdd.typeKey = eventType;
+				listenerToAdd.typedHandler = siEventHandler;
+				listenerToAdd.siEventAnonymous = new SiEventAnonymous(literalDelegate);
+				topLock.listenersToAdd.Add(listenerToAdd);
 				return;
 			}
 		}
 
-		bool a = CanHandlerBeAddedToListenerList(siEventHandler, _siEventHandlerCollection[eventType]);
-		if (!a) {
+		if (!CanHandlerBeAddedToListenerList(siEventHandler, _siEventHandlerCollection[eventType])) {
 			return;
 		}
 
-		SiEventHandlerEntry nuevoEntry = new SiEventHandlerEntry(siEventHandler, new SiEventAnonymous(literalDelegate));
-		_siEventHandlerCollection[eventType].AddLast(nuevoEntry);
+		_siEventHandlerCollection[eventType].AddLast(new SiEventHandlerEntry(siEventHandler, new SiEventAnonymous(literalDelegate)));
 	}
 
     private void UnregisterEventHandler(SiEventToDelete eventToDelete) {
-        SiEventHandlerEntry old = FindHandlerWithMatchingHashCodeInLinkedList(eventToDelete.weakRef, eventToDelete.list);
+        SiEventHandlerEntry old = FindHandlerInLinkedList(eventToDelete.typedHandler, eventToDelete.list);
         if (old != null) {
             old.Anonymous.siEventHandler = null;
             eventToDelete.list.Remove(old);
@@ -215,19 +209,19 @@ public class SiEventManager {
 	public void UnregisterEventHandler<V>(SiEventHandler<V> siEventHandler) {
 		Type eventType = typeof(V);
 		if (_siEventHandlerCollection.ContainsKey(eventType)) {
-            SiEventToDelete structro = new SiEventToDelete();
-            structro.weakRef = siEventHandler;
-            structro.list = _siEventHandlerCollection[eventType];
-            SiEventHandlerEntry old = FindHandlerWithMatchingHashCodeInLinkedList(structro.weakRef, structro.list);
+            SiEventToDelete eventToDelete = new SiEventToDelete();
+            eventToDelete.typedHandler = siEventHandler;
+            eventToDelete.list = _siEventHandlerCollection[eventType];
+            SiEventHandlerEntry old = FindHandlerInLinkedList(eventToDelete.typedHandler, eventToDelete.list);
             // The active check keeps a second unregister from queueing the same removal twice.
             if (old != null && old.Anonymous.active) {
                 old.Anonymous.active = false;
-                _eventToDeleteList.Add(structro);
+                _eventToDeleteList.Add(eventToDelete);
             }
             // A handler added during a raise still waits on that raise's lock.
             foreach (SiEventLock eventLock in _siEventLockStack) {
                 for (int i = 0; i < eventLock.listenersToAdd.Count; i++) {
-                    if (eventLock.listenersToAdd[i].typeKey == eventType && object.Equals(eventLock.listenersToAdd[i].weakRef, structro.weakRef)) {
+                    if (eventLock.listenersToAdd[i].typeKey == eventType && object.Equals(eventLock.listenersToAdd[i].typedHandler, eventToDelete.typedHandler)) {
                         eventLock.listenersToAdd[i] = null;
                         eventLock.listenersToAdd.RemoveAt(i);
                         i--; 
@@ -241,16 +235,16 @@ public class SiEventManager {
 	/// Uses delegate equality, so the same method on the same target matches even through a new
 	/// delegate instance.
 	/// </summary>
-	private SiEventHandlerEntry FindHandlerWithMatchingHashCodeInLinkedList(Delegate weakRef, LinkedList<SiEventHandlerEntry> listOfHandlerEntries) {
-		foreach (SiEventHandlerEntry su in listOfHandlerEntries) {
-			if (object.Equals(weakRef, su.WeakRef)) {
-				return su;
+	private SiEventHandlerEntry FindHandlerInLinkedList(Delegate typedHandler, LinkedList<SiEventHandlerEntry> listOfHandlerEntries) {
+		foreach (SiEventHandlerEntry entry in listOfHandlerEntries) {
+			if (object.Equals(typedHandler, entry.TypedHandler)) {
+				return entry;
 			}
 		}
 		return null;
 	}
 
-	private bool CanHandlerBeAddedToListenerList(Delegate weakRef, LinkedList<SiEventHandlerEntry> listOfHandlerEntries) {
-		return FindHandlerWithMatchingHashCodeInLinkedList(weakRef, listOfHandlerEntries) == null;
+	private bool CanHandlerBeAddedToListenerList(Delegate typedHandler, LinkedList<SiEventHandlerEntry> listOfHandlerEntries) {
+		return FindHandlerInLinkedList(typedHandler, listOfHandlerEntries) == null;
 	}
 }
