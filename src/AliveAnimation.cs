@@ -43,8 +43,8 @@ public class AliveAnimation : MonoBehaviour
 
     private void Start()
     {
-        // Begins idle in state 0; StartAnim enters BEAM1.
-        _stateMachine = new StateMachine(0, StateMachine.StateMachinePhase.PROGRESS);
+        // Begins idle; StartAnim enters BEAM1.
+        _stateMachine = new StateMachine((int)AliveAnimationState.IDLE, StateMachine.StateMachinePhase.PROGRESS);
         _stateMachine.OnProcessStateAndPhase += OnProcessStateAndPhase;
         Singleton.SiEventManager.RegisterEventHandler<GameManager.ShowNewInputEvent>(OnShowInputEvent);
     }
@@ -78,9 +78,9 @@ public class AliveAnimation : MonoBehaviour
                 break;
             case AliveAnimationState.BEAM1:
                 {
-                    // Phase 0 runs once on entry: shaking starts and the parrot gets the "dead"
+                    // START runs once on entry: shaking starts and the parrot gets the "dead"
                     // skin with a looping "almost" animation for the whole zap run.
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         // This needs a ShakeBehaviour on the same GameObject; BLINK and Reset turn
                         // the shaking off again.
@@ -108,7 +108,7 @@ public class AliveAnimation : MonoBehaviour
             // Exactly one beam object is active per state, giving the sequence 1, 2, 3, 2, 1.
             case AliveAnimationState.BEAM2:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         Singleton.SoundManager.PlaySound("ElectricZap", 100f);
                         this.beam1.SetActive(false);
@@ -127,7 +127,7 @@ public class AliveAnimation : MonoBehaviour
                 break;
             case AliveAnimationState.BEAM3:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         Singleton.SoundManager.PlaySound("ElectricZap", 100f);
                         this.beam1.SetActive(false);
@@ -146,7 +146,7 @@ public class AliveAnimation : MonoBehaviour
                 break;
             case AliveAnimationState.BEAM4:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         Singleton.SoundManager.PlaySound("ElectricZap", 100f);
                         this.beam1.SetActive(false);
@@ -165,7 +165,7 @@ public class AliveAnimation : MonoBehaviour
                 break;
             case AliveAnimationState.BEAM5:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         Singleton.SoundManager.PlaySound("ElectricZap", 100f);
                         this.beam1.SetActive(true);
@@ -185,7 +185,7 @@ public class AliveAnimation : MonoBehaviour
                 break;
             case AliveAnimationState.BLINK:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         this.curtain.gameObject.SetActive(true);
                         this.curtain.enable = true;
@@ -212,7 +212,7 @@ public class AliveAnimation : MonoBehaviour
 
             case AliveAnimationState.DONE:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         // Lowers the start flag once the sequence has finished.
                         start = false;

@@ -40,8 +40,8 @@ public class ElectrocuteGunAnimation : MonoBehaviour
 
     private void Start()
     {
-        // Idle in state 0 until startAnim enters BEAM1.
-        _stateMachine = new StateMachine(0, StateMachine.StateMachinePhase.PROGRESS);
+        // Idle until startAnim enters BEAM1.
+        _stateMachine = new StateMachine((int)ElektroGunAnimationState.IDLE, StateMachine.StateMachinePhase.PROGRESS);
         _stateMachine.OnProcessStateAndPhase += OnProcessStateAndPhase;
         Singleton.SiEventManager.RegisterEventHandler<GameManager.ShowNewInputEvent>(OnShowInputEvent);
     }
@@ -77,7 +77,7 @@ public class ElectrocuteGunAnimation : MonoBehaviour
                 {
                     // Entry pass only: shaking starts, the first zap sound plays, and the parrot
                     // switches to the "dead" skin looping "almost".
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         // A ShakeBehaviour is required on this GameObject; BLINK and Reset switch
                         // it off.
@@ -104,7 +104,7 @@ public class ElectrocuteGunAnimation : MonoBehaviour
                 break;
             case ElektroGunAnimationState.BEAM2:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         Singleton.SoundManager.PlaySound("ElectricZap", 100f);
                         // Only one beam is visible at a time, in the order 1, 2, 3, 2, 1.
@@ -124,7 +124,7 @@ public class ElectrocuteGunAnimation : MonoBehaviour
                 break;
             case ElektroGunAnimationState.BEAM3:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         Singleton.SoundManager.PlaySound("ElectricZap", 100f);
                         this.beam1.SetActive(false);
@@ -143,7 +143,7 @@ public class ElectrocuteGunAnimation : MonoBehaviour
                 break;
             case ElektroGunAnimationState.BEAM4:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         Singleton.SoundManager.PlaySound("ElectricZap", 100f);
                         this.beam1.SetActive(false);
@@ -162,7 +162,7 @@ public class ElectrocuteGunAnimation : MonoBehaviour
                 break;
             case ElektroGunAnimationState.BEAM5:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         Singleton.SoundManager.PlaySound("ElectricZap", 100f);
                         this.beam1.SetActive(true);
@@ -182,7 +182,7 @@ public class ElectrocuteGunAnimation : MonoBehaviour
                 break;
             case ElektroGunAnimationState.BLINK:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         this.curtain.gameObject.SetActive(true);
                         this.curtain.enable = true;
@@ -203,7 +203,7 @@ public class ElectrocuteGunAnimation : MonoBehaviour
 
             case ElektroGunAnimationState.DONE:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                     }
                 }

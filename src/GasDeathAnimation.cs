@@ -55,7 +55,7 @@ public class GasDeathAnimation : MonoBehaviour
 
     private void Start()
     {
-        _stateMachine = new StateMachine(0, StateMachine.StateMachinePhase.PROGRESS);
+        _stateMachine = new StateMachine((int)GasAnimationState.IDLE, StateMachine.StateMachinePhase.PROGRESS);
         _stateMachine.OnProcessStateAndPhase += OnProcessStateAndPhase;
         Singleton.SiEventManager.RegisterEventHandler<GameManager.ShowNewInputEvent>(OnShowInputEvent);
     }
@@ -87,7 +87,7 @@ public class GasDeathAnimation : MonoBehaviour
                 break;
             case GasAnimationState.GAS:
                 {
-                    if(statePhaseDesc.phase == 0)
+                    if(statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         curtain.SetActive(true);
                         curtain.GetComponent<FlashCurtain>().enable = true;
@@ -100,7 +100,7 @@ public class GasDeathAnimation : MonoBehaviour
                 break;
             case GasAnimationState.GAS_FADEOUT:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         // The alpha range is reversed so the same curtain now fades out.
                         this.curtain.GetComponent<FlashCurtain>().alphaEnd = 0f;
@@ -121,7 +121,7 @@ public class GasDeathAnimation : MonoBehaviour
                 break;
             case GasAnimationState.RESSURECT:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         this.animDead.gameObject.SetActive(false);
                         this.animZombie.gameObject.SetActive(true);

@@ -34,9 +34,9 @@ public class LaserGunAnimation : MonoBehaviour
 
     private void Start()
     {
-        // Starts in state 0 (IDLE), which does nothing, so the sequence waits until StartAnim is
+        // Starts in IDLE, which does nothing, so the sequence waits until StartAnim is
         // called.
-        _stateMachine = new StateMachine(0, StateMachine.StateMachinePhase.PROGRESS);
+        _stateMachine = new StateMachine((int)LaserAnimationState.IDLE, StateMachine.StateMachinePhase.PROGRESS);
         _stateMachine.OnProcessStateAndPhase += OnProcessStateAndPhase;
         Singleton.SiEventManager.RegisterEventHandler<GameManager.ShowNewInputEvent>(OnShowInputEvent);
     }
@@ -68,9 +68,9 @@ public class LaserGunAnimation : MonoBehaviour
                 break;
             case LaserAnimationState.BEAM:
                 {
-                    // Phase 0 is the entry pass of a state, so the beam is shown and the sound
+                    // START is the entry pass of a state, so the beam is shown and the sound
                     // played once per run.
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         laserbeam.SetActive(true);
 						Singleton.SoundManager.PlaySound("Laser", 100f);
@@ -93,7 +93,7 @@ public class LaserGunAnimation : MonoBehaviour
                 break;
             case LaserAnimationState.BLINK:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         curtain.gameObject.SetActive(true);
                         curtain.enable = true;
@@ -111,7 +111,7 @@ public class LaserGunAnimation : MonoBehaviour
                 break;
             case LaserAnimationState.DONE:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                     }
                 }

@@ -38,7 +38,7 @@ public class MicrowavesAnimation : MonoBehaviour
 
     private void Start()
     {
-        _stateMachine = new StateMachine(0, StateMachine.StateMachinePhase.PROGRESS);
+        _stateMachine = new StateMachine((int)MicrowavesAnimationState.IDLE, StateMachine.StateMachinePhase.PROGRESS);
         _stateMachine.OnProcessStateAndPhase += OnProcessStateAndPhase;
         Singleton.SiEventManager.RegisterEventHandler<GameManager.ShowNewInputEvent>(OnShowInputEvent);
     }
@@ -70,7 +70,7 @@ public class MicrowavesAnimation : MonoBehaviour
                 break;
             case MicrowavesAnimationState.CURTAIN:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         curtainMicrowaves.gameObject.SetActive(true);
                         curtainMicrowaves.enable = true;
@@ -82,7 +82,7 @@ public class MicrowavesAnimation : MonoBehaviour
                 break;
             case MicrowavesAnimationState.WAVES:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         this.wave1.SetActive(true);
                         this.wave2.SetActive(true);
@@ -121,7 +121,7 @@ public class MicrowavesAnimation : MonoBehaviour
                 break;
             case MicrowavesAnimationState.BLINK:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                         wave1.SetActive(false);
                         wave2.SetActive(false);
@@ -139,7 +139,7 @@ public class MicrowavesAnimation : MonoBehaviour
                 break;
             case MicrowavesAnimationState.DONE:
                 {
-                    if (statePhaseDesc.phase == 0)
+                    if (statePhaseDesc.phase == StateMachine.StateMachinePhase.START)
                     {
                     }
                 }
