@@ -56,18 +56,18 @@ public class BinarySwitchPuzzle : MonoBehaviour
     
 	private void onButtonStateChanged(singleBoolButton.ClickedBool state)
 	{
-		int status = 0;
+		int matchingSwitches = 0;
 
 		for(int i = 0; i<switches.Count; i++){
 			// Checks every switch on any ClickedBool event, even one from a switch outside this
 			// puzzle.
 			if(switches[i].gameObject.GetComponent<singleBoolButton>().state == code[i])
-				status++;
+				matchingSwitches++;
 				
 		}
 
 		// The solved event is raised again on each further click while every switch still matches.
-		if(status == switches.Count)
+		if(matchingSwitches == switches.Count)
 			Singleton.SiEventManager.RaiseSiEvent(new BinaryPuzzleSolved(true));
 		
 		

@@ -35,9 +35,9 @@ public class DiodePuzzle : MonoBehaviour
         {
             diode.GetComponent<Diode>().ChangeBaseInputAnimationState(BaseInput.BaseInputAnimationState.OFF);
         }
-        foreach (GameObject butt in buttons)
+        foreach (GameObject button in buttons)
         {
-            butt.GetComponent<Button>().ChangeBaseInputAnimationState(BaseInput.BaseInputAnimationState.OFF);
+            button.GetComponent<Button>().ChangeBaseInputAnimationState(BaseInput.BaseInputAnimationState.OFF);
         }
         gameObject.SetActive(false);
     }
@@ -147,10 +147,10 @@ public class DiodePuzzle : MonoBehaviour
                 diode.transform.localScale = new Vector3(0, 0, 0);
                 diode.GetComponent<Diode>().ChangeBaseInputAnimationState(BaseInput.BaseInputAnimationState.SHOWING);
             }
-            foreach (GameObject butt in buttons)
+            foreach (GameObject button in buttons)
             {
-                butt.transform.localScale = new Vector3(0, 0, 0);
-                butt.GetComponent<Button>().ChangeBaseInputAnimationState(BaseInput.BaseInputAnimationState.SHOWING);
+                button.transform.localScale = new Vector3(0, 0, 0);
+                button.GetComponent<Button>().ChangeBaseInputAnimationState(BaseInput.BaseInputAnimationState.SHOWING);
             }
             gameObject.SetActive(true);
         }

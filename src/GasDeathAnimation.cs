@@ -44,7 +44,7 @@ public class GasDeathAnimation : MonoBehaviour
         this.curtain.GetComponent<SpriteRenderer>().color = new Color(0.105882354F, 0.64705884F, 0.08627451F, 0);
         this.curtain.GetComponent<FlashCurtain>().enable = false;
         this.curtain.GetComponent<FlashCurtain>().OnFlashComplete -= OnFlashComplete;
-        this.curtain.GetComponent<FlashCurtain>().OnFlashComplete -= OnFlashComplete2;
+        this.curtain.GetComponent<FlashCurtain>().OnFlashComplete -= OnFadeOutComplete;
         this.animZombie.gameObject.SetActive(false);
         this.animDead.gameObject.SetActive(true);
     }
@@ -107,8 +107,8 @@ public class GasDeathAnimation : MonoBehaviour
                         this.curtain.GetComponent<FlashCurtain>().alphaStart = 1f;
                         this.curtain.GetComponent<FlashCurtain>().enable = true;
 
-                        // OnFlashComplete2 hides the curtain once the fade-out finishes.
-                        curtain.GetComponent<FlashCurtain>().OnFlashComplete += OnFlashComplete2;
+                        // OnFadeOutComplete hides the curtain once the fade-out finishes.
+                        curtain.GetComponent<FlashCurtain>().OnFlashComplete += OnFadeOutComplete;
 
                         // Switches straight to RESSURECT, so the zombie appears as the fade-out
                         // starts rather than after it ends.
@@ -198,9 +198,9 @@ public class GasDeathAnimation : MonoBehaviour
     /// <summary>
     /// Unsubscribes, then deactivates the curtain once it has faded out.
     /// </summary>
-    void OnFlashComplete2()
+    void OnFadeOutComplete()
     {
-        curtain.GetComponent<FlashCurtain>().OnFlashComplete -= OnFlashComplete2;
+        curtain.GetComponent<FlashCurtain>().OnFlashComplete -= OnFadeOutComplete;
         curtain.SetActive(false);
     }
 

@@ -12,7 +12,7 @@ public class Knob : BaseInput
     public float MAX_ANGLE = 225f;
     public float MIN_ANGLE = 315f;
 
-    private Vector3 posOnCricle;
+    private Vector3 posOnCircle;
 
     public GameObject dotIcon;
     public GameObject centerPosition;
@@ -54,14 +54,14 @@ public class Knob : BaseInput
     public void OnMouseDrag()
     {
         _dragPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-        posOnCricle = calculatePositionOnCircle(centerPosition.transform.position, dotIcon.transform.position, _dragPosition);
-        float angletmp = CalculateAngle(posOnCricle);
+        posOnCircle = calculatePositionOnCircle(centerPosition.transform.position, dotIcon.transform.position, _dragPosition);
+        float angletmp = CalculateAngle(posOnCircle);
         // A drag into the blocked gap is ignored, so the dot stays at the last allowed angle.
         if (angletmp > MAX_ANGLE && angletmp < MIN_ANGLE)
             return;
         angle = angletmp;
         Singleton.SiEventManager.RaiseSiEvent(new KnobRotationAngleChange(angle));
-        dotIcon.transform.position = new Vector3(posOnCricle.x, posOnCricle.y, 0f);
+        dotIcon.transform.position = new Vector3(posOnCircle.x, posOnCircle.y, 0f);
     }
 
     /// <summary>

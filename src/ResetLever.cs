@@ -65,8 +65,8 @@ public class ResetLever : BaseInput
                 // Both coroutines start in the same frame. The IDLE one waits 0.5 s before going
                 // back up, which comes after the 0.05 s down motion, so the order of the frames
                 // depends on these two delays.
-                StartCoroutine(ChangeStateCorutine(ResetLeverStates.RESET));
-                StartCoroutine(ChangeStateCorutine(ResetLeverStates.IDLE));
+                StartCoroutine(ChangeStateCoroutine(ResetLeverStates.RESET));
+                StartCoroutine(ChangeStateCoroutine(ResetLeverStates.IDLE));
                 break;
             case ResetLeverStates.RESET:
                 // Presses during the motion are ignored until the IDLE coroutine sets the state
@@ -75,7 +75,7 @@ public class ResetLever : BaseInput
         }
     }
 
-    IEnumerator<WaitForSeconds> ChangeStateCorutine(ResetLeverStates state)
+    IEnumerator<WaitForSeconds> ChangeStateCoroutine(ResetLeverStates state)
     {
         if (state == ResetLeverStates.RESET)
         {

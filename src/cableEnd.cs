@@ -71,12 +71,12 @@ public class cableEnd : MonoBehaviour {
 	/// Does nothing when no cable is ACTIVE; with several ACTIVE, the last one in starts wins.
 	/// </summary>
 	public void OnEndClicked(endClick.endcableclicks evt) {
-		GameObject actualCableConnection = null;
+		GameObject activeCable = null;
 
 		//Search for the cable that is ACTIVE to change its connection
 		for (int i = 0; i < starts.Count; i++) {
 			if (starts[i].GetComponent<Wire>().State == Wire.WireState.ACTIVE) {
-				actualCableConnection = starts[i];
+				activeCable = starts[i];
 			}
 		}
 
@@ -92,17 +92,17 @@ public class cableEnd : MonoBehaviour {
 			wireStateToChange = Wire.WireState.CONNECTION_3;
 		}
 
-		if (actualCableConnection != null) {
+		if (activeCable != null) {
 			// A socket holds one cable: if any cable, including the active one, already has this
 			// connection, the active cable is unplugged and no CableRefresh is raised.
 			for (int j = 0; j < starts.Count; j++) { //Validate the same row
 				if (starts[j].GetComponent<Wire>().State == wireStateToChange) {
-					actualCableConnection.GetComponent<Wire>().State = Wire.WireState.NO_CONNECTION;
+					activeCable.GetComponent<Wire>().State = Wire.WireState.NO_CONNECTION;
 					return;
 				} 
 			}
 			// Only a successful plug-in raises CableRefresh, which makes WirePuzzle run its check.
-			actualCableConnection.GetComponent<Wire>().State = wireStateToChange;
+			activeCable.GetComponent<Wire>().State = wireStateToChange;
             Singleton.SoundManager.PlaySound("CablePlug", 100f);
             Singleton.SiEventManager.RaiseSiEvent(new CableRefresh());
         }
