@@ -39,7 +39,7 @@ public class AliveAnimation : MonoBehaviour
     };
     #endregion
 
-    #region Monobehviour Methods
+    #region MonoBehaviour Methods
 
     private void Start()
     {

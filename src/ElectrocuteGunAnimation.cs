@@ -36,7 +36,7 @@ public class ElectrocuteGunAnimation : MonoBehaviour
 
     #endregion
 
-    #region Monobehviour Methods
+    #region MonoBehaviour Methods
 
     private void Start()
     {

@@ -51,7 +51,7 @@ public class GasDeathAnimation : MonoBehaviour
 
     #endregion
 
-    #region Monobehviour Methods
+    #region MonoBehaviour Methods
 
     private void Start()
     {

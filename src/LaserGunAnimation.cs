@@ -30,7 +30,7 @@ public class LaserGunAnimation : MonoBehaviour
 
     #endregion
 
-    #region Monobehviour Methods
+    #region MonoBehaviour Methods
 
     private void Start()
     {

@@ -34,7 +34,7 @@ public class MicrowavesAnimation : MonoBehaviour
 
     #endregion
 
-    #region Monobehviour Methods
+    #region MonoBehaviour Methods
 
     private void Start()
     {
